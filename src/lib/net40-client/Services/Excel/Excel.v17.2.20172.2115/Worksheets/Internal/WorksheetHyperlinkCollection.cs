@@ -458,7 +458,7 @@ namespace Infragistics.Documents.Excel
                             _collection._hyperlinks.RemoveAt(index);
                             cell.SnapshotSourceRegionAddress();
                             cell.SetWorksheet(null, true, true);
-                            added.Add(Tuple.Create(cell, index, cell.SourceRegionAddressSnapshot));
+                            added.Add(Tuple.Create(cell, index + added.Count, cell.SourceRegionAddressSnapshot));
                         }
                     }
                 }
