@@ -52,16 +52,16 @@ public class WorksheetHyperlinkCollectionTests
     [Fact]
     public void DeletingRowsDeletesShrinksAndMovesHyperlinks()
     {
-        var above = AddLink(0, 1);
-        var inside = AddLink(3, 4);
-        AddLink(1, 3);
-        AddLink(4, 7);
-        AddLink(2, 9);
+        var above = AddLink(0, 3);
+        var inside = AddLink(4, 5);
+        AddLink(2, 5);
+        AddLink(5, 8);
+        AddLink(1, 9);
         AddLink(10, 10);
 
-        _worksheet.DeleteRows(2, 4);
+        _worksheet.DeleteRows(4, 3);
 
-        Assert.Equal("#0:0-1 #1:1-1 #4:2-3 #2:2-5 #10:6-6", Describe());
+        Assert.Equal("#0:0-3 #2:2-3 #5:4-5 #1:1-6 #10:7-7", Describe());
         Assert.Null(inside.Worksheet);
         Assert.Null(inside.SourceRegion);
         Assert.Same(_worksheet, above.SourceRegion.Worksheet);
