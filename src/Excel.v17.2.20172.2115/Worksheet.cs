@@ -146,7 +146,7 @@ namespace Infragistics.Documents.Excel
         public WorksheetRegion(Worksheet worksheet, int firstRow, int firstColumn, int lastRow, int lastColumn)
         {
             _worksheet = worksheet;
-            _address = new WorksheetRegionAddress(firstRow, lastRow, firstColumn, lastColumn);
+            _address = new WorksheetRegionAddress(firstRow, firstColumn, lastRow, lastColumn);
         }
 
         internal WorksheetRegionAddress Address
@@ -202,7 +202,7 @@ namespace Infragistics.Documents.Excel
         internal int FirstColumnIndex;
         internal int LastColumnIndex;
 
-        internal WorksheetRegionAddress(int firstRowIndex, int lastRowIndex, int firstColumnIndex, int lastColumnIndex)
+        internal WorksheetRegionAddress(int firstRowIndex, int firstColumnIndex, int lastRowIndex, int lastColumnIndex)
         {
             this.FirstRowIndex = firstRowIndex;
             this.LastRowIndex = lastRowIndex;
