@@ -449,16 +449,16 @@ namespace Infragistics.Documents.Excel
 
                 if (_added != null)
                 {
-                    foreach (var cell in _added)
+                    foreach (var hyperlink in _added)
                     {
-                        var index = _collection._hyperlinks.IndexOf(cell);
+                        var index = _collection._hyperlinks.IndexOf(hyperlink);
 
                         if (index >= 0)
                         {
                             _collection._hyperlinks.RemoveAt(index);
-                            cell.SnapshotSourceRegionAddress();
-                            cell.SetWorksheet(null, true, true);
-                            added.Add(Tuple.Create(cell, index + added.Count, cell.SourceRegionAddressSnapshot));
+                            hyperlink.SnapshotSourceRegionAddress();
+                            hyperlink.SetWorksheet(null, true, true);
+                            added.Add(Tuple.Create(hyperlink, index + added.Count, hyperlink.SourceRegionAddressSnapshot));
                         }
                     }
                 }
@@ -467,12 +467,12 @@ namespace Infragistics.Documents.Excel
                 {
                     foreach (var removed in _deleted)
                     {
-                        var cell = removed.Item1;
+                        var hyperlink = removed.Item1;
 
-                        _collection._hyperlinks.Insert(removed.Item2, cell);
-                        cell.RestoreSourceRegionAddress(this.Worksheet, removed.Item3);
-                        cell.SetWorksheet(_collection._worksheet, true, false);
-                        deleted.Add(cell);
+                        _collection._hyperlinks.Insert(removed.Item2, hyperlink);
+                        hyperlink.RestoreSourceRegionAddress(this.Worksheet, removed.Item3);
+                        hyperlink.SetWorksheet(_collection._worksheet, true, false);
+                        deleted.Add(hyperlink);
                     }
                 }
 
@@ -480,10 +480,10 @@ namespace Infragistics.Documents.Excel
                 {
                     foreach (var modification in _modified)
                     {
-                        var cell = modification.Item1;
-                        var result = cell.SourceRegionAddressSnapshot;
-                        cell.RestoreSourceRegionAddress(this.Worksheet, modification.Item2);
-                        modified.Add(Tuple.Create(cell, result));
+                        var hyperlink = modification.Item1;
+                        var result = hyperlink.SourceRegionAddressSnapshot;
+                        hyperlink.RestoreSourceRegionAddress(this.Worksheet, modification.Item2);
+                        modified.Add(Tuple.Create(hyperlink, result));
                     }
                 }
 
